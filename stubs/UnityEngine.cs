@@ -71,7 +71,11 @@ namespace UnityEngine
 		// The zero vector where the two points meet.
 		public Vector3 normalized
 		{
-			get { return magnitude > 0 ? this * (1 / magnitude) : this; }
+			get
+			{
+				float length = magnitude;
+				return length > 0 ? this * (1 / length) : this;
+			}
 		}
 
 		public static Vector3 operator -(Vector3 a, Vector3 b)
