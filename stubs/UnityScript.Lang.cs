@@ -6,8 +6,7 @@ namespace UnityScript.Lang
 {
 	public class Array : List<object>
 	{
-		// A single Array given holds that Array's items.
-		public Array(params object[] items) : base(items.Length == 1 && items[0] is Array inner ? inner : items)
+		public Array(params object[] items) : base(items)
 		{
 		}
 

@@ -274,9 +274,9 @@ public class Character_Behaviour : MonoBehaviour
 		float result_numb = default(float);
 		for(int index = 0; index < results.length; index++)
 		{
-			float agg = Boo.Lang.Runtime.RuntimeServices.UnboxSingle(((new UnityScript.Lang.Array(new object[]{results[index]}))[0]));			
-			float ten = Boo.Lang.Runtime.RuntimeServices.UnboxSingle(((new UnityScript.Lang.Array(new object[]{results[index]}))[1]));			
-			float enj = Boo.Lang.Runtime.RuntimeServices.UnboxSingle(((new UnityScript.Lang.Array(new object[]{results[index]}))[2]));			
+			float agg = Boo.Lang.Runtime.RuntimeServices.UnboxSingle((((UnityScript.Lang.Array)results[index])[0]));			
+			float ten = Boo.Lang.Runtime.RuntimeServices.UnboxSingle((((UnityScript.Lang.Array)results[index])[1]));			
+			float enj = Boo.Lang.Runtime.RuntimeServices.UnboxSingle((((UnityScript.Lang.Array)results[index])[2]));			
 			if(!(agg < ten)) {
 				{
 					result_numb += (agg / ten);				
