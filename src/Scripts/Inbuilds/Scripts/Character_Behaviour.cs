@@ -87,46 +87,46 @@ public class Character_Behaviour : MonoBehaviour
 		db = new dbAccess();
 		db.OpenDB("InteractionDB.sqdb");
 		IDataReader reader2 = db.BasicQuery(("SELECT allies, enemies FROM characters WHERE character_ID = " + character_ID), true);
-		UnityScript.Lang.Array e2s = new UnityScript.Lang.Array();
-		UnityScript.Lang.Array e2e = new UnityScript.Lang.Array();
+		UnityScript.Lang.Array allies = new UnityScript.Lang.Array();
+		UnityScript.Lang.Array enemies = new UnityScript.Lang.Array();
 		while(reader2.Read())
 		{
 			if((Boo.Lang.Runtime.RuntimeServices.EqualityOperator(reader2.GetValue(0), null)))
 			{
-				e2s = (UnityScript.Lang.Array)string.Empty.Split((new char[] {','}));
+				allies = (UnityScript.Lang.Array)string.Empty.Split((new char[] {','}));
 			}
 			else
 			{
-				e2s = (UnityScript.Lang.Array)reader2.GetValue(0).ToString().Split((new char[] {','}));
+				allies = (UnityScript.Lang.Array)reader2.GetValue(0).ToString().Split((new char[] {','}));
 			}
 			if((Boo.Lang.Runtime.RuntimeServices.EqualityOperator(reader2.GetValue(1), null)))
 			{
-				e2e = (UnityScript.Lang.Array)string.Empty.Split((new char[] {','}));
+				enemies = (UnityScript.Lang.Array)string.Empty.Split((new char[] {','}));
 			}
 			else
 			{
-				e2e = (UnityScript.Lang.Array)reader2.GetValue(1).ToString().Split((new char[] {','}));
+				enemies = (UnityScript.Lang.Array)reader2.GetValue(1).ToString().Split((new char[] {','}));
 			}
 		}
 		db.CloseDB();
 		Vector3 direction = default(Vector3);
-		if((e2s.length > 1))
+		if((allies.length > 1))
 		{
 			int i = 1;
-			for(; i < e2s.length; i++)
+			for(; i < allies.length; i++)
 			{
-				object ally_tag = e2s[i];
+				object ally_tag = allies[i];
 				GameObject ally = (GameObject.FindWithTag(Convert.ToString(ally_tag)));
 				direction = ((ally.transform.position - transform.position)).normalized;
 				transform.Translate(((direction) * Time.deltaTime));
 			}
 		}
-		if((e2e.length > 1))
+		if((enemies.length > 1))
 		{
 			int j = 1;
-			for(; j < e2e.length; j++)
+			for(; j < enemies.length; j++)
 			{
-				object enemy_tag = e2e[j];
+				object enemy_tag = enemies[j];
 				GameObject enemy = (GameObject.FindWithTag(Convert.ToString(enemy_tag)));
 				direction = ((enemy.transform.position - transform.position)).normalized;
 				transform.Translate(((direction) * Time.deltaTime));
