@@ -274,16 +274,16 @@ public class Character_Behaviour : MonoBehaviour
 		float result_numb = default(float);
 		for(int index = 0; index < results.length; index++)
 		{
-			float agg = Boo.Lang.Runtime.RuntimeServices.UnboxSingle((((UnityScript.Lang.Array)results[index])[0]));			
-			float ten = Boo.Lang.Runtime.RuntimeServices.UnboxSingle((((UnityScript.Lang.Array)results[index])[1]));			
-			float enj = Boo.Lang.Runtime.RuntimeServices.UnboxSingle((((UnityScript.Lang.Array)results[index])[2]));			
-			if(!(agg < ten)) {
+			float aggravation = Boo.Lang.Runtime.RuntimeServices.UnboxSingle((((UnityScript.Lang.Array)results[index])[0]));			
+			float tolerance = Boo.Lang.Runtime.RuntimeServices.UnboxSingle((((UnityScript.Lang.Array)results[index])[1]));			
+			float enjoyment = Boo.Lang.Runtime.RuntimeServices.UnboxSingle((((UnityScript.Lang.Array)results[index])[2]));			
+			if(!(aggravation < tolerance)) {
 				{
-					result_numb += (agg / ten);				
+					result_numb += (aggravation / tolerance);				
 				}
-			} else if(!(agg > enj)) {
+			} else if(!(aggravation > enjoyment)) {
 				{
-					result_numb += (agg / enj);				
+					result_numb += (aggravation / enjoyment);				
 				}
 			}
 		}		
