@@ -218,7 +218,7 @@ public class Character_Behaviour : MonoBehaviour
 					object dislikes2;
 					object ramp2;
 					object tolerance2;
-					object enjoyment_2;
+					object enjoyment2;
 					while(reader2.Read()) {
 						likes2 = reader2.GetValue(0);
 		
@@ -228,7 +228,7 @@ public class Character_Behaviour : MonoBehaviour
 		
 						tolerance2 = reader2.GetValue(3);
 		
-						enjoyment_2 = reader2.GetValue(4);					
+						enjoyment2 = reader2.GetValue(4);					
 					}
 				}
 			}
