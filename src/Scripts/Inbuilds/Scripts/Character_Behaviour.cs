@@ -112,8 +112,7 @@ public class Character_Behaviour : MonoBehaviour
 		Vector3 direction = default(Vector3);
 		if((allies.length > 1))
 		{
-			int i = 1;
-			for(; i < allies.length; i++)
+			for(int i = 1; i < allies.length; i++)
 			{
 				object ally_tag = allies[i];
 				GameObject ally = (GameObject.FindWithTag(Convert.ToString(ally_tag)));
@@ -123,8 +122,7 @@ public class Character_Behaviour : MonoBehaviour
 		}
 		if((enemies.length > 1))
 		{
-			int j = 1;
-			for(; j < enemies.length; j++)
+			for(int j = 1; j < enemies.length; j++)
 			{
 				object enemy_tag = enemies[j];
 				GameObject enemy = (GameObject.FindWithTag(Convert.ToString(enemy_tag)));
@@ -209,27 +207,24 @@ public class Character_Behaviour : MonoBehaviour
 			float tolerance = Boo.Lang.Runtime.RuntimeServices.UnboxSingle(reader1.GetValue(5));						
 			float enjoyment = Boo.Lang.Runtime.RuntimeServices.UnboxSingle(reader1.GetValue(6));						
 			
-			{
-				int index = 1;								
-				for(; index<allies.length; index++) {
-					object ally = allies[index];					
-					IDataReader reader2 = db.BasicQuery((((("SELECT likes, dislikes, ramp, tolerance, enjoyment FROM opinions WHERE character_ID = " + ally) + " AND topic = '") + EscapeSql(topic)) + "'"), true);
-					object likes2;
-					object dislikes2;
-					object ramp2;
-					object tolerance2;
-					object enjoyment2;
-					while(reader2.Read()) {
-						likes2 = reader2.GetValue(0);
+			for(int index = 1; index<allies.length; index++) {
+				object ally = allies[index];					
+				IDataReader reader2 = db.BasicQuery((((("SELECT likes, dislikes, ramp, tolerance, enjoyment FROM opinions WHERE character_ID = " + ally) + " AND topic = '") + EscapeSql(topic)) + "'"), true);
+				object likes2;
+				object dislikes2;
+				object ramp2;
+				object tolerance2;
+				object enjoyment2;
+				while(reader2.Read()) {
+					likes2 = reader2.GetValue(0);
 		
-						dislikes2 = reader2.GetValue(1);
+					dislikes2 = reader2.GetValue(1);
 		
-						ramp2 = reader2.GetValue(2);
+					ramp2 = reader2.GetValue(2);
 		
-						tolerance2 = reader2.GetValue(3);
+					tolerance2 = reader2.GetValue(3);
 		
-						enjoyment2 = reader2.GetValue(4);					
-					}
+					enjoyment2 = reader2.GetValue(4);					
 				}
 			}
 		}
