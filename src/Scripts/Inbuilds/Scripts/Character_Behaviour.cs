@@ -181,7 +181,7 @@ public class Character_Behaviour : MonoBehaviour
 		UnityScript.Lang.Array enemies = new UnityScript.Lang.Array();		
 		float tolerance_level = default(float);				
 		float leeway = default(float);				
-		while(reader.Read() == true) {
+		while(reader.Read()) {
 			if ((reader.GetValue(0) == null)) {
 				allies =  (UnityScript.Lang.Array) string.Empty.Split((new char[] {','}));			
 			} else {
@@ -198,7 +198,7 @@ public class Character_Behaviour : MonoBehaviour
 			
 		}		
 		IDataReader reader1 = db.BasicQuery(("SELECT opinion_ID, topic, likes, dislikes, ramp, tolerance, enjoyment FROM opinions WHERE character_ID = " + character_ID), true);
-		while(reader1.Read() == true) {
+		while(reader1.Read()) {
 			int opinion_ID = (Boo.Lang.Runtime.RuntimeServices.UnboxInt32(reader1.GetValue(0)));						
 			string topic = Convert.ToString(reader1.GetValue(1));			
 			string likes = Convert.ToString(reader1.GetValue(2));			
@@ -239,7 +239,7 @@ public class Character_Behaviour : MonoBehaviour
 		float leeway = default(float);		
 		UnityScript.Lang.Array allies = new UnityScript.Lang.Array();		
 		UnityScript.Lang.Array enemies = new UnityScript.Lang.Array();		
-		while(reader.Read() == true) {
+		while(reader.Read()) {
 			tolerance_level = Boo.Lang.Runtime.RuntimeServices.UnboxSingle((reader.GetValue(0)));
 			leeway = Boo.Lang.Runtime.RuntimeServices.UnboxSingle((reader.GetValue(1)));
 			if((reader.GetValue(2) == null)) {				
@@ -258,7 +258,7 @@ public class Character_Behaviour : MonoBehaviour
 		string modifier = (((("aggravation, (" + tolerance_1) + "), (") + enjoyment_1) + ")");
 		IDataReader reader2 = db.BasicQuery(("SELECT " + modifier + " FROM relationships WHERE character_ID = " + character_ID + " AND aquaintance_ID = " + aquaintance_ID), true);
 		UnityScript.Lang.Array results = new UnityScript.Lang.Array();
-		while(reader2.Read() == true) {
+		while(reader2.Read()) {
 			UnityScript.Lang.Array row = new UnityScript.Lang.Array();		
 			for(int field = 0; field < reader2.FieldCount; field++) {
 				row.Push((reader2.GetValue(field)));			
