@@ -273,13 +273,9 @@ public class Character_Behaviour : MonoBehaviour
 			float tolerance = Boo.Lang.Runtime.RuntimeServices.UnboxSingle((((UnityScript.Lang.Array)results[index])[1]));			
 			float enjoyment = Boo.Lang.Runtime.RuntimeServices.UnboxSingle((((UnityScript.Lang.Array)results[index])[2]));			
 			if(!(aggravation < tolerance)) {
-				{
-					result_numb += (aggravation / tolerance);				
-				}
+				result_numb += (aggravation / tolerance);				
 			} else if(!(aggravation > enjoyment)) {
-				{
-					result_numb += (aggravation / enjoyment);				
-				}
+				result_numb += (aggravation / enjoyment);				
 			}
 		}		
 		if(!(((result_numb / results.length)) < (tolerance_level + leeway))) {
